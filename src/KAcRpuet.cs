@@ -66,8 +66,13 @@ namespace KAcRpuetBD
             g_valueA = valueA;
             g_valueB = valueB;
 
-            // Each call creates a new channel and replaces the old one without closing it.
+            // Each call creates a new channel and aborts the old one, which may be broken and so
+            // can't always be closed.
             var factory = new KactusDiscovery.ServiceWrapper<IAppServiceContract>(valueA, valueB);
+            if (com != null)
+            {
+                ((IClientChannel)com).Abort();
+            }
             com = factory.Channel;
         }
 
@@ -370,17 +375,17 @@ namespace KAcRpuetBD
             }
             catch (CommunicationException ce)
             {
-                // On a lost connection or timeout this returns 0 with the error text and does not
-                // throw, so InicializaServer sees a result other than 1 and goes on to its retry.
+                // On a lost connection or timeout this returns 1 with the error text and does not
+                // throw, so InicializaServer raises the text instead of retrying without a login.
                 p_data_out = 0;
                 p_txtError = ce.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException te)
             {
                 p_data_out = 0;
                 p_txtError = te.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex)
             {
