@@ -1,7 +1,6 @@
 using System;
 using System.ServiceModel;
 using System.Runtime.InteropServices;
-using System.Runtime.Remoting.Messaging;
 using KAcRpuetBD.ServiceReference;
 
 namespace KAcRpuetBD
@@ -20,7 +19,7 @@ namespace KAcRpuetBD
         /// </summary>
         string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
-        private KAcRpuetBD.ServiceReference.IAppServiceContract com;
+        private IAppServiceContract com;
 
         /// <summary>
         /// Holds the last login input so InicializaServer can log in again with the same data after
@@ -49,7 +48,7 @@ namespace KAcRpuetBD
             Set_Appserver(g_valueA, g_valueB);
             // A login result of 1 is treated as failure and its error text is raised; any other
             // result lets the caller retry its operation.
-            if (ProgramLogin((object)g_data_in, out g_data_out, out g_Txterror) == 1)
+            if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
                 throw new COMException(g_Txterror);
             }
@@ -168,7 +167,7 @@ namespace KAcRpuetBD
             else
             {
                 ParamsArr = new object[1];
-                ParamsArr[0] = (object)Params;
+                ParamsArr[0] = Params;
             }
             try
             {
@@ -363,11 +362,9 @@ namespace KAcRpuetBD
                 g_data_in = p_data_in;
                 object[] p_data_input = (object[])p_data_in;
                 object[] p_data_outputs;
-                // The cast on the result is redundant because the contract already returns int;
-                // the value is passed back as the login status.
-                int a = (int)com.ProgramLogin(p_data_input, out p_data_outputs, out p_txtError);
+                int a = com.ProgramLogin(p_data_input, out p_data_outputs, out p_txtError);
                 p_data_out = p_data_outputs;
-                return (a);
+                return a;
             }
             catch (FaultException fe)
             {
@@ -410,9 +407,9 @@ namespace KAcRpuetBD
             try
             {
                 object[] p_data_outputs;
-                int a = (int)com.Generic(p_data_input, out p_data_outputs);
+                int a = com.Generic(p_data_input, out p_data_outputs);
                 pDataOUT = p_data_outputs;
-                return (a);
+                return a;
             }
             catch (FaultException fe)
             {
@@ -513,8 +510,7 @@ namespace KAcRpuetBD
             try
             {
                 object[] p_data_input = (object[])pDataIN;
-                int a = (int)com.GenerarRMT(p_data_input);
-                return (a);
+                return com.GenerarRMT(p_data_input);
             }
             catch (FaultException fe)
             {
@@ -569,9 +565,9 @@ namespace KAcRpuetBD
                 object[] p_data_input = (object[])pDataIN;
                 object[] p_data_output;                
 
-                int a = (int)com.EjecutarSQL(p_data_input, out p_data_output, out pStError);
+                int a = com.EjecutarSQL(p_data_input, out p_data_output, out pStError);
                 pDataOUT = p_data_output;
-                return (a);
+                return a;
             }
             catch (FaultException fe)
             {
@@ -585,9 +581,9 @@ namespace KAcRpuetBD
                 object[] p_data_input = (object[])pDataIN;
                 object[] p_data_output;
 
-                int a = (int)com.EjecutarSQL(p_data_input, out p_data_output, out pStError);
+                int a = com.EjecutarSQL(p_data_input, out p_data_output, out pStError);
                 pDataOUT = p_data_output;
-                return (a);
+                return a;
             }
             catch (TimeoutException)
             {
@@ -595,9 +591,9 @@ namespace KAcRpuetBD
                 object[] p_data_input = (object[])pDataIN;
                 object[] p_data_output;
 
-                int a = (int)com.EjecutarSQL(p_data_input, out p_data_output, out pStError);
+                int a = com.EjecutarSQL(p_data_input, out p_data_output, out pStError);
                 pDataOUT = p_data_output;
-                return (a);
+                return a;
             }
             catch (Exception ex)
             {
