@@ -160,7 +160,7 @@ namespace KAcRpuetBD
             object[] ParamsArr;
             // The contract needs an object array: an array is passed as it is, and any single
             // value, including the empty string from above, is wrapped in a one-element array.
-            if (Params is object[] && !(Params is DBNull))
+            if (Params is object[])
             {
                 ParamsArr = (object[])Params;
             }
